@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using JSON_Export;
-using CS_Types;
+using static CS_Types;
  
 [System.Serializable]    
 public class ExportLists : MonoBehaviour
