@@ -46,7 +46,7 @@ namespace UnityEngine
         {
             protected override List<MemberInfo> GetSerializableMembers(Type type) =>
                 type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized)
+                    .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
                     .Cast<MemberInfo>().ToList();
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization serialization)

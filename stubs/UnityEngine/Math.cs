@@ -103,10 +103,13 @@ namespace UnityEngine
     public struct Matrix4x4
     {
         Quaternion rotation;
-        Vector3 translation, scale;
+        Vector3 scale;
 
+        /// <summary>
+        /// Only directions are multiplied here, so the translation is not kept.
+        /// </summary>
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) =>
-            new Matrix4x4 { translation = pos, rotation = q, scale = s };
+            new Matrix4x4 { rotation = q, scale = s };
 
         public Vector3 MultiplyVector(Vector3 v) => rotation * Vector3.Scale(scale, v);
     }
