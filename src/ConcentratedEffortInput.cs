@@ -51,11 +51,10 @@ public class ConcentratedEffortInput : MonoBehaviour
 
         arrow.transform.position = pos;
         // Converts radians to degrees. A vector along +z gives no rotation, and (1, 0, 0) gives a
-        // Y of 90.
-        float X_angle = -1.0f*Mathf.Atan2(mod.y, mod.z)*180/Mathf.PI;
+        // Y of 90; X tilts the arrow out of the x-z plane, so Euler(X, Y, 0) carries +z onto mod.
+        float X_angle = -1.0f*Mathf.Atan2(mod.y, Mathf.Sqrt(mod.x*mod.x + mod.z*mod.z))*180/Mathf.PI;
         float Y_angle = Mathf.Atan2(mod.x, mod.z)*180/Mathf.PI;
 
-        // I know it's wrong
         arrow.transform.rotation = Quaternion.Euler(X_angle, Y_angle, 0f);
         arrow.transform.localScale = new Vector3(30f, 30f, 30f);
 
