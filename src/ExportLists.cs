@@ -26,6 +26,15 @@ public class ExportLists : MonoBehaviour
 
     public static List<Export_Links>			Links = new List<Export_Links>();
 
+	/// <summary>
+	/// Empties every list, for a restart: the scene's objects are gone with it.
+	/// </summary>
+	public static void Clear()
+	{
+		Nodes.Clear(); Beams.Clear(); PointLoads.Clear(); Moment.Clear(); DistributedLoads.Clear();
+		RectangularSections.Clear(); CircularSections.Clear(); GenericSections.Clear(); Links.Clear();
+	}
+
 	[System.NonSerialized]
 	public Dropdown	BeamSelector_Dropdown;
     [System.NonSerialized]

@@ -52,7 +52,10 @@ public class MouseOrbitInfiniteRotateZoom : MonoBehaviour
     //Method added for the restart button, to restart the scene.
     public void RestartProgram()
     {
-        // Reloading by name discards every object created at runtime, including loads.
+        // Reloading by name discards every object created at runtime, including loads. The static
+        // lists would keep them, so they are emptied first.
+        ExportLists.Clear();
+        BeamDrawer.selectedNodes.Clear();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
