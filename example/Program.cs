@@ -93,9 +93,10 @@ public class Player
     /// </summary>
     static void Use<T>(string[] args, Action<T, string> use) where T : Selectable
     {
-        T control = Find(args, out string rest)?.GetComponent<T>();
-        if (control == null) Console.WriteLine($"no {typeof(T).Name} named {string.Join(" ", args)}");
-        else if (control.gameObject.activeInHierarchy && control.interactable)
+        GameObject target = Find(args, out string rest);
+        T control = target?.GetComponent<T>();
+        if (target != null && control == null) Console.WriteLine($"{target.name} is no {typeof(T).Name}");
+        else if (control != null && control.gameObject.activeInHierarchy && control.interactable)
         {
             try { use(control, rest); }
             catch (Exception e) { Debug.LogException(e); }

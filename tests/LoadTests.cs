@@ -59,9 +59,8 @@ public class LoadTests : SceneTest
     [Fact]
     public void ADistributedLoadGoesOnThePickedBeamAlongTheChosenLocalAxis()
     {
-        Node(0, 0, 0);
-        Node(2, 0, 0);
-        Play("pick Node 1\npick Node 2\nchoose Effort Type Distributed Load\npick Beam 0\npick Beam 0");
+        Beam();
+        Play("choose Effort Type Distributed Load\npick Beam 0\npick Beam 0");
         Assert.False(Find("Beam 0").GetComponent<BeamProperties>().isSelected);
         Assert.Null(GameObject.Find("Local Coordinate System"));
 

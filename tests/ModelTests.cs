@@ -33,9 +33,7 @@ public class ModelTests : SceneTest
     [Fact]
     public void PickingTwoNodesDrawsABeam()
     {
-        Node(0, 0, 0);
-        Node(2, 0, 0);
-        Play("pick Node 1\npick Node 2");
+        Beam();
 
         GameObject beam = Find("Beam 0");
         LineRenderer line = beam.GetComponent<LineRenderer>();
@@ -63,9 +61,8 @@ public class ModelTests : SceneTest
     [Fact]
     public void HoveringANodeOrABeamTurnsItCyanUntilTheMouseLeaves()
     {
-        Node(0, 0, 0);
-        Node(2, 0, 0);
-        Play("pick Node 1\npick Node 2\nhover Node 1");
+        Beam();
+        Play("hover Node 1");
         Assert.Equal(Color.cyan, Find("Node 1").GetComponent<MeshRenderer>().material.color);
 
         Play("hover Beam 0");
@@ -160,9 +157,8 @@ public class ModelTests : SceneTest
     [Fact]
     public void PrintBeamsLogsEachBeamsPropertiesAsJson()
     {
-        Node(0, 0, 0);
-        Node(2, 0, 0);
-        Play("pick Node 1\npick Node 2\nclick Print Beams");
+        Beam();
+        Play("click Print Beams");
 
         Assert.Contains("\"expProps\": {\n    \"ID\": 0,\n    \"StartNode\": 0,\n    \"EndNode\": 1", log.ToString().Replace("\r", ""));
     }

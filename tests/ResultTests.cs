@@ -17,8 +17,7 @@ public class ResultTests : SceneTest
     [Fact]
     public void SolveExportsTheModelAndDrawsTheDeflectionThatTheResultsGive()
     {
-        Cantilever();
-        Play("pick Node 2\ntype Load X 0\ntype Load Y 10\ntype Load Z 0\nclick Add Load\nclick Solve");
+        SolveCantilever(10);
 
         JObject model = JObject.Parse(File.ReadAllText("save.json"));
         Assert.Equal("Fixed Support", (string)model["Links"][0]["Type"]);
@@ -38,8 +37,8 @@ public class ResultTests : SceneTest
     [Fact]
     public void EachDiagramIsBuiltOnceAndShownAlone()
     {
-        Cantilever();
-        Play("pick Node 2\ntype Load X 0\ntype Load Y 10\ntype Load Z 0\nclick Add Load\nclick Solve\nclick Bending\nclick Shear");
+        SolveCantilever(10);
+        Play("click Bending\nclick Shear");
 
         string[] groups = { "Elastic Lines", "Shear Forces", "Bending Moments", "Normal Forces", "Torsions" };
         Assert.Equal(new[] { false, true, false, false, false }, groups.Select(g => Find(g).activeSelf));
@@ -51,8 +50,8 @@ public class ResultTests : SceneTest
     [Fact]
     public void HoveringADataPointShowsItsValues()
     {
-        Cantilever();
-        Play("pick Node 2\ntype Load X 0\ntype Load Y 1000\ntype Load Z 0\nclick Add Load\nclick Solve\nclick Deform\nhover Deform_Data(Clone)[151]");
+        SolveCantilever(1000);
+        Play("click Deform\nhover Deform_Data(Clone)[151]");
         JToken v = JObject.Parse(File.ReadAllText("results.json"))["Elements"][0]["ElasticLineY"];
         Assert.Equal("Deform", Text("Type_value"));
         Assert.Equal(Poly(v, 1.5f), float.Parse(Text("DY_value")), 3);
@@ -72,9 +71,8 @@ public class ResultTests : SceneTest
     [Fact]
     public void AModelTheSolverRefusesIsLoggedAndPlayGoesOn()
     {
-        Node(0, 0, 0);
-        Node(2, 0, 0);
-        Play("pick Node 1\npick Node 2\nclick Sections\nchoose Section Type Circular\ntype Radius 50\nclick Add Section\nchoose BeamSelector All beams\nclick Apply Properties\nclick Solve");
+        Beam();
+        Play("click Sections\nchoose Section Type Circular\ntype Radius 50\nclick Add Section\nchoose BeamSelector All beams\nclick Apply Properties\nclick Solve");
 
         Assert.Contains("Unstable", log.ToString());
         Assert.True(Find("TabbedPanel").activeSelf);

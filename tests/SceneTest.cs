@@ -36,15 +36,22 @@ public abstract class SceneTest : IDisposable
     protected void Node(float x, float y, float z) => Play($"type Node X {x}\ntype Node Y {y}\ntype Node Z {z}\nclick Create Node");
 
     /// <summary>
-    /// Beam 0 from model (0, 0, 0) to (2, 0, 0), Rectangular 100 x 200 mm, fixed at Node 1.
+    /// Beam 0 from model (0, 0, 0) to (2, 0, 0).
     /// </summary>
-    protected void Cantilever()
+    protected void Beam()
     {
         Node(0, 0, 0);
         Node(2, 0, 0);
-        Play(@"pick Node 1
-            pick Node 2
-            click Sections
+        Play("pick Node 1\npick Node 2");
+    }
+
+    /// <summary>
+    /// Beam 0, Rectangular 100 x 200 mm, fixed at Node 1, with a load along model y at Node 2.
+    /// </summary>
+    protected void SolveCantilever(float load)
+    {
+        Beam();
+        Play($@"click Sections
             type Width 100
             type Height 200
             click Add Section
@@ -52,7 +59,13 @@ public abstract class SceneTest : IDisposable
             click Apply Properties
             pick Node 1
             choose Support Type Fixed Support
-            click Add Support");
+            click Add Support
+            pick Node 2
+            type Load X 0
+            type Load Y {load}
+            type Load Z 0
+            click Add Load
+            click Solve");
     }
 
     protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f) =>

@@ -90,7 +90,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isPrefab { get; private set; }
 
         public string tag { get; set; } = "Untagged";
 
@@ -137,7 +136,6 @@ namespace UnityEngine
         public GameObject MakePrefab()
         {
             foreach (GameObject g in Hierarchy()) PlayerLoop.objects.Remove(g);
-            isPrefab = true;
             return this;
         }
 
@@ -233,11 +231,10 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];

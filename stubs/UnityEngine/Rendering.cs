@@ -1,7 +1,6 @@
 // A stand-in for the Unity engine: renderers, meshes, colliders, the camera and ray casts. Nothing
 // is drawn; what would be drawn is kept for the host to show.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -9,16 +8,13 @@ namespace UnityEngine
     public class Material
     {
         public Color color = Color.white;
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public void SetFloat(string name, float value) => floats[name] = value;
+        /// <summary>
+        /// Nothing is drawn, so shader values are not kept.
+        /// </summary>
+        public void SetFloat(string name, float value) { }
 
-        internal Material Copy()
-        {
-            Material copy = new Material { color = color };
-            foreach (var f in floats) copy.floats[f.Key] = f.Value;
-            return copy;
-        }
+        internal Material Copy() => new Material { color = color };
     }
 
     public class Renderer : Component
