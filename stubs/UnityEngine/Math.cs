@@ -96,8 +96,6 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public struct Matrix4x4

@@ -68,8 +68,6 @@ namespace UnityEngine
             }
             obj.destroyed = true;
         }
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object

@@ -97,7 +97,7 @@ namespace UnityEngine
     /// </summary>
     public class Camera : Behaviour
     {
-        public const float Width = 1280f, Height = 720f;
+        const float Width = 1280f, Height = 720f;
         static readonly float tanHalf = (float)Math.Tan(Math.PI / 6);
 
         public static Camera main => PlayerLoop.objects
