@@ -54,7 +54,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A GameObject goes with its children; a null does nothing.
+        /// A GameObject goes with its children, and its behaviours get OnDestroy; a component
+        /// leaves its object; a null does nothing.
         /// </summary>
         public static void Destroy(Object obj)
         {
@@ -62,10 +63,15 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToList()) Destroy(child.gameObject);
-                foreach (Component c in go.components) c.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    if (c is MonoBehaviour b) PlayerLoop.Send(b, "OnDestroy");
+                    c.destroyed = true;
+                }
                 go.transform.parent = null;
                 PlayerLoop.objects.Remove(go);
             }
+            else if (obj is Component component) component.gameObject.components.Remove(component);
             obj.destroyed = true;
         }
     }

@@ -52,7 +52,7 @@ namespace UnityEngine
         /// <summary>
         /// As in Unity, an exception in a callback is logged and the frame goes on.
         /// </summary>
-        static void Send(MonoBehaviour b, string message)
+        internal static void Send(MonoBehaviour b, string message)
         {
             MethodInfo method = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
             try
