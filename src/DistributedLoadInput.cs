@@ -84,6 +84,7 @@ public class DistributedLoadInput : MonoBehaviour
         load_mesh.vertices = generator.Verts.ToArray();
         load_mesh.triangles = generator.Triangs.ToArray();
         load_mesh.RecalculateNormals();
+        Destroy(generator);
 
         // get script from selected beam
         BeamProperties  selectedBeamProps = selectedBeam.GetComponent<BeamProperties>();

@@ -52,6 +52,7 @@ public class MomentInput : MonoBehaviour
         mesh.vertices = MomentMesh.Verts.ToArray();
         mesh.triangles = MomentMesh.Triangs.ToArray();
         mesh.RecalculateNormals();
+        Destroy(MomentMesh);
 
         // Vertices are world coordinates around the node, and reparenting keeps the child's world
         // position. Rotating the holder therefore turns the arrow about the node.

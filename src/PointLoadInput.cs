@@ -52,6 +52,7 @@ public class PointLoadInput : MonoBehaviour
         mesh.vertices = LoadArrow.Verts.ToArray();
         mesh.triangles = LoadArrow.Triangs.ToArray();
         mesh.RecalculateNormals();
+        Destroy(LoadArrow);
 
         // Vertices are world coordinates around the node, and reparenting keeps the child's world
         // position. Rotating the holder therefore turns the arrow about the node.
