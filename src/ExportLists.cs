@@ -55,7 +55,7 @@ public class ExportLists : MonoBehaviour
             lists += ",\n";
         }
 
-        Debug.Log(lists);
+        Debug.Log(lists.TrimEnd(',', '\n') + "\n]\n}");
     }
 
 	/// <summary>
