@@ -40,6 +40,9 @@ public class ExportLists : MonoBehaviour
     [System.NonSerialized]
     public Dropdown	CS_Dropdown;
 
+    // The handlers this instance adds to the static collections, kept to be removed when it goes.
+    System.Collections.Specialized.NotifyCollectionChangedEventHandler beamsChanged, rectangularChanged, circularChanged, genericChanged;
+
     /// <summary>
     /// Logs each beam's BeamProperties as indented JSON, separated by commas.
     /// </summary>
@@ -70,7 +73,7 @@ public class ExportLists : MonoBehaviour
 
 		// Only Add is handled, and the new option takes the last element's name, so items must be
 		// appended; removals leave the dropdown unchanged.
-		Beams.CollectionChanged += (sender, e) =>
+		Beams.CollectionChanged += beamsChanged = (sender, e) =>
 		{
 			if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
 				{
@@ -84,7 +87,7 @@ public class ExportLists : MonoBehaviour
 
         // All three section collections feed CS_Dropdown, so its options follow the order sections
         // were added, mixed across types.
-        RectangularSections.CollectionChanged += (sender, e) =>
+        RectangularSections.CollectionChanged += rectangularChanged = (sender, e) =>
         {
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
             {
@@ -94,7 +97,7 @@ public class ExportLists : MonoBehaviour
             }
         };
 
-        CircularSections.CollectionChanged += (sender, e) =>
+        CircularSections.CollectionChanged += circularChanged = (sender, e) =>
         {
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
             {
@@ -104,7 +107,7 @@ public class ExportLists : MonoBehaviour
             }
         };
 
-        GenericSections.CollectionChanged += (sender, e) =>
+        GenericSections.CollectionChanged += genericChanged = (sender, e) =>
         {
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
             {
@@ -113,5 +116,16 @@ public class ExportLists : MonoBehaviour
                 CS_Dropdown.options.Add(option_0);
             }
         };
+    }
+
+    /// <summary>
+    /// The collections outlive this instance, as on a restart, so its handlers are removed with it.
+    /// </summary>
+    void OnDestroy()
+    {
+        Beams.CollectionChanged -= beamsChanged;
+        RectangularSections.CollectionChanged -= rectangularChanged;
+        CircularSections.CollectionChanged -= circularChanged;
+        GenericSections.CollectionChanged -= genericChanged;
     }
 }

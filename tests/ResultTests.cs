@@ -122,17 +122,23 @@ public class ResultTests : SceneTest
         Node(0, 0, 0);
         Play("pick Node 1\ntype Load X 1\ntype Load Y 0\ntype Load Z 0\nclick Add Load\nclick Sections\ntype Width 100\ntype Height 100\nclick Add Section");
         GameObject old = Find("Node 1");
+        Dropdown oldSections = Find("Cross_Sections").GetComponent<Dropdown>();
 
         Play("click Restart\nframe 3");
         Assert.True(old == null);
         Assert.Empty(ExportLists.Nodes);
         Assert.Empty(ExportLists.RectangularSections);
 
+        // The old scene's dropdown is left out of the new sections.
+        Play("click Sections\ntype Width 100\ntype Height 200\nclick Add Section");
+        Assert.Single(oldSections.options);
+        Assert.Equal("Rectangular0.1x0.2", Find("Cross_Sections").GetComponent<Dropdown>().options.Single().text);
+
         Node(3, 0, 0);
         Play("pick Node 1\ntype Load X 1\ntype Load Y 0\ntype Load Z 0\nclick Add Load\nclick Solve");
         Assert.DoesNotContain("MissingReferenceException", log.ToString());
         Assert.Equal(0, ExportLists.PointLoads.Single().GetComponent<PLoadProperties>().expProps.NodeID);
         JObject model = JObject.Parse(File.ReadAllText("save.json"));
-        Assert.Equal(new[] { 1, 1, 0 }, new[] { "Nodes", "Loads", "Sections" }.Select(k => model[k].Count()));
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { "Nodes", "Loads", "Sections" }.Select(k => model[k].Count()));
     }
 }
