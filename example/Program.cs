@@ -49,8 +49,10 @@ public class Player
                 else MoveTo(args);
                 break;
             case "drag":
-                int button = args[0] == "right" ? 1 : 2;
+                int button = args[0] == "right" ? 1 : args[0] == "left" ? 0 : 2;
                 float dx = float.Parse(args[1]), dy = float.Parse(args[2]);
+                // A left drag pans with LeftControl, held from before the press as a user holds it.
+                if (button == 0) Input.keys.Add(KeyCode.LeftControl);
                 Input.held[button] = Input.pressed[button] = true;
                 Frame();
                 Input.mousePosition += new Vector3(dx, dy, 0f);
@@ -59,6 +61,7 @@ public class Player
                 Frame();
                 Input.held[button] = false;
                 Input.released[button] = true;
+                Input.keys.Remove(KeyCode.LeftControl);
                 break;
             case "scroll": Input.axes["Mouse ScrollWheel"] = float.Parse(args[0]); break;
             case "keys":

@@ -69,7 +69,7 @@ public class MouseOrbitInfiniteRotateZoom : MonoBehaviour
         }
 
         //Middle mouse click and left control + left click now can drag the camera in the screen
-        if (Input.GetMouseButtonDown(2) || (Input.GetKeyDown(KeyCode.LeftControl) && Input.GetMouseButtonDown(0)))
+        if (Input.GetMouseButtonDown(2) || (Input.GetKey(KeyCode.LeftControl) && Input.GetMouseButtonDown(0)))
         {
             // The anchor is set on the press frame, so the first drag moves by the delta since the
             // press.

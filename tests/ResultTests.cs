@@ -112,6 +112,9 @@ public class ResultTests : SceneTest
         Play("keys LeftShift O\nhover Node 1\nscroll 1");
         Assert.Equal(start.magnitude - 1, camera.position.magnitude, 3);
 
+        Play("keys LeftShift O\ndrag left 10 10");
+        Near(start + rotation * new Vector3(-1, -1, 0), camera.position);
+
         Play("keys LeftShift O");
         Near(start, camera.position);
     }
