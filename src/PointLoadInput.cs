@@ -73,7 +73,7 @@ public class PointLoadInput : MonoBehaviour
         }
         else if (direction.x == 0 && direction.z != 0 && direction.y != 0)
         {
-            loadHolder.transform.rotation = Quaternion.Euler(Mathf.Sign(direction.y) * angleZ, 0, 0);
+            loadHolder.transform.rotation = Quaternion.Euler(-1 * Mathf.Atan2(direction.z, direction.y) * 180 / Mathf.PI, 0, 0);
         }
         else if (direction.z == 0 && direction.x != 0 && direction.y != 0)
         {

@@ -36,6 +36,10 @@ public class LoadTests : SceneTest
         PLoadProperties props = ExportLists.PointLoads.Single().GetComponent<PLoadProperties>();
         Assert.Equal(0, props.expProps.NodeID);
         Near(new Vector3(20, 15, 0), props.expProps.Vector);
+
+        // The arrow runs down to its tip at the node, and the scene mirrors y.
+        Play("pick Node 1\ntype Load X 0\ntype Load Y -3\ntype Load Z 4\nclick Add Load");
+        Near(new Vector3(0, 0.6f, 0.8f), Find("Point Load Holder 3").transform.rotation * new Vector3(0, -1, 0));
     }
 
     [Fact]
@@ -54,6 +58,9 @@ public class LoadTests : SceneTest
         Assert.Equal(26, Find("Moment 1").GetComponent<MeshFilter>().mesh.vertices.Length);
         MomentProperties props = ExportLists.Moment.Single().GetComponent<MomentProperties>();
         Near(new Vector3(0, 0, 6), props.expProps.Vector);
+
+        Play("pick Node 1\ntype Moment Y -3\ntype Moment Z 4\nclick Add Moment");
+        Near(new Vector3(0, 0.6f, 0.8f), Find("Moment Holder 3").transform.rotation * new Vector3(0, -1, 0));
     }
 
     [Fact]
