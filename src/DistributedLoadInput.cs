@@ -126,6 +126,8 @@ public class DistributedLoadInput : MonoBehaviour
         beamtemp.StartNode.GetComponent<MeshRenderer>().material.color = Color.white;
         selectedBeam.GetComponent<LineRenderer>().material.color = Color.black;
         Destroy(GameObject.Find("Local Coordinate System"));
+        selectedBeam = null;
+        selectedBeam_props = null;
     }
 
     private void Start()

@@ -437,7 +437,7 @@ public class MeshGen : MonoBehaviour
             Triangs.Add(b2 - 1);
 
             Triangs.Add(b0 + 1);
-            Triangs.Add(f2);
+            Triangs.Add(b2);
             Triangs.Add(b2 - 1);
         }
         else

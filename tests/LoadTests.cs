@@ -84,6 +84,18 @@ public class LoadTests : SceneTest
         Assert.Equal(new[] { 0f, 5f, 0f, 0f, 3f, 0f }, props.expProps.StartVector.Concat(props.expProps.EndVector));
         Assert.False(Find("Beam 0").GetComponent<BeamProperties>().isSelected);
         Assert.Null(GameObject.Find("Local Coordinate System"));
+        Assert.False(Find("Start Value").GetComponent<InputField>().interactable);
+        Play("click Add Distributed Load");
+        Assert.Single(ExportLists.DistributedLoads);
+
+        // Each face of the sloped load is a cap, in the front or the back plane, or a side wall,
+        // with an edge across the depth.
+        Mesh mesh = load.GetComponent<MeshFilter>().mesh;
+        for (int i = 0; i < mesh.triangles.Length; i += 3)
+        {
+            Vector3 a = mesh.vertices[mesh.triangles[i]], b = mesh.vertices[mesh.triangles[i + 1]], c = mesh.vertices[mesh.triangles[i + 2]];
+            Assert.True(a.z == b.z && b.z == c.z || new[] { a - b, b - c, c - a }.Any(d => d.x == 0 && d.y == 0), $"face {i / 3}");
+        }
 
         // Across the beam: five arrows from end to end, 14 vertices each, then the bar; along it: three.
         Assert.Equal(5 * 14 + 4, load.GetComponent<MeshFilter>().mesh.vertices.Length);
