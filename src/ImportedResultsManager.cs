@@ -123,7 +123,9 @@ public class ImportedResultsManager : MonoBehaviour
         Links = GameObject.FindGameObjectsWithTag("Link");
         hideObjects(Links);
 
-        //When deserialize is invoked parenting groups for charts are redifened
+        //When deserialize is invoked parenting groups for charts are redifened, and the old ones
+        //go with the charts of the last result set
+        Destroy(ElasticLines); Destroy(ShearForces); Destroy(BendingMoments); Destroy(NormalForces); Destroy(Torsions);
         ElasticLines = new GameObject();
         ElasticLines.name = "Elastic Lines";
 

@@ -26,6 +26,8 @@ public class _DeformTest : MonoBehaviour
     {
 
         testBeam = ExportLists.Beams[BeamID].GetComponent<BeamProperties>();
+        Y_deformPoints.Clear();
+        Z_deformPoints.Clear();
 
 
 

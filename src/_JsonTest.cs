@@ -79,7 +79,7 @@ public class _JsonTest : MonoBehaviour
     }
     public string GetJSONResult()
     {
-        string path = Application.dataPath + "/result.json";
+        string path = Directory.GetCurrentDirectory() + "/results.json";
         string result = File.ReadAllText(path);
         return result;
     }
