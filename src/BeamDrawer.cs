@@ -118,10 +118,9 @@ public class BeamDrawer : MonoBehaviour
         beamCollider.transform.position = (ed_pos + st_pos) / 2;
         //test to angle the box colider
 
-        float Y_angle = -57.29578f * Mathf.Atan2(beamProps.beamVector.z, beamProps.beamVector.x);
-        // 57.29578 converts radians to degrees. The pair turns local x onto the beam; for example,
-        // a beam along +z gives Y -90 and Z 0.
-        float Z_angle = 57.29578f * Mathf.Atan2(beamProps.beamVector.y, Mathf.Sqrt(Mathf.Pow(beamProps.beamVector.x, 2) + Mathf.Pow(beamProps.beamVector.z, 2)));
+        float Y_angle = -Mathf.Rad2Deg * Mathf.Atan2(beamProps.beamVector.z, beamProps.beamVector.x);
+        // The pair turns local x onto the beam; for example, a beam along +z gives Y -90 and Z 0.
+        float Z_angle = Mathf.Rad2Deg * Mathf.Atan2(beamProps.beamVector.y, Mathf.Sqrt(Mathf.Pow(beamProps.beamVector.x, 2) + Mathf.Pow(beamProps.beamVector.z, 2)));
         beamCollider.transform.Rotate(0f, Y_angle, Z_angle);
 
         // The index in this list is what _DeformTest takes as BeamID.

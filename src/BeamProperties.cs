@@ -24,8 +24,8 @@ public class BeamProperties : MonoBehaviour
     void Start()
     {
         // These are the same angles BeamDrawer gives the collider, in degrees.
-        angle_y = -57.29578f * Mathf.Atan2(beamVector.z, beamVector.x);
-        angle_z = 57.29578f * Mathf.Atan2(beamVector.y, Mathf.Sqrt(Mathf.Pow(beamVector.x, 2) + Mathf.Pow(beamVector.z, 2)));
+        angle_y = -Mathf.Rad2Deg * Mathf.Atan2(beamVector.z, beamVector.x);
+        angle_z = Mathf.Rad2Deg * Mathf.Atan2(beamVector.y, Mathf.Sqrt(Mathf.Pow(beamVector.x, 2) + Mathf.Pow(beamVector.z, 2)));
         // Start runs after DrawBeam has filled StartNode and EndNode. IndexOf gives -1 for a node
         // not in ExportLists.Nodes.
         expProps.StartNode = ExportLists.Nodes.IndexOf(StartNode);

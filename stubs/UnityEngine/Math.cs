@@ -115,6 +115,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
+        public const float Rad2Deg = 57.29578f;
 
         public static float Abs(float f) => Math.Abs(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
