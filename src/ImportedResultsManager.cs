@@ -279,7 +279,7 @@ public class ImportedResultsManager : MonoBehaviour
                 {
                     // The axial term scales beamVector, and the y deflection is drawn along minus
                     // the local y axis.
-                    tempPositon = sNode + (1 * 5f * verticalPoints[i] * beamVector);
+                    tempPositon = sNode + (1 * BeamNode.displayAmp * verticalPoints[i] * beamVector);
 
                     verticalPoint = delYpoints[i] * 5 / maxAbsY * (-yAxis);
                     horizontalPoint = delZpoints[i] * 5 / maxAbsZ * zAxis;
@@ -390,9 +390,9 @@ public class ImportedResultsManager : MonoBehaviour
 
 
     /// <summary>
-    /// Builds a filled diagram mesh in the beam's local frame (x along the beam at 5 units per
-    /// length unit, value at 3 / max height), then rotates it onto the beam. diag_type has to match
-    /// one of the case labels, otherwise the holder stays at scene root.
+    /// Builds a filled diagram mesh in the beam's local frame (x along the beam at displayAmp units
+    /// per length unit, value at 3 / max height), then rotates it onto the beam. diag_type has to
+    /// match one of the case labels, otherwise the holder stays at scene root.
     /// </summary>
     private void PlotDiagram(int BeamID, float[] pCoefs, char dir, string diag_type)
     {
@@ -460,9 +460,9 @@ public class ImportedResultsManager : MonoBehaviour
 
         // Vertex 0 is the start value on the diagram and vertex 1 is the baseline at the start
         // node; after that vertices come in (value, baseline) pairs.
-        points.Add(new Vector3(tempPoint.x + X * 5, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z));
+        points.Add(new Vector3(tempPoint.x + X * BeamNode.displayAmp, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z));
         points.Add(tempPoint);
-        tempData = Instantiate(Diag_Data, new Vector3(tempPoint.x + X * 5, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z), Quaternion.identity);
+        tempData = Instantiate(Diag_Data, new Vector3(tempPoint.x + X * BeamNode.displayAmp, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z), Quaternion.identity);
         tempData.GetComponent<DiagramDataPoint>().SetValues(diag_type, X, currentDeformY);
         tempData.transform.parent = DataHolder.transform;
 
@@ -471,12 +471,12 @@ public class ImportedResultsManager : MonoBehaviour
             X += step;
             currentDeformY = calcPoly(X, pCoefs);
             if (Mathf.Abs(currentDeformY) <= 0.001f) currentDeformY = 0f;
-            points.Add(new Vector3(tempPoint.x + X * 5, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z));
-            tempData = Instantiate(Diag_Data, new Vector3(tempPoint.x + X * 5, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z), Quaternion.identity);
+            points.Add(new Vector3(tempPoint.x + X * BeamNode.displayAmp, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z));
+            tempData = Instantiate(Diag_Data, new Vector3(tempPoint.x + X * BeamNode.displayAmp, tempPoint.y + currentDeformY * 3 / maxAbsValue, tempPoint.z), Quaternion.identity);
             tempData.GetComponent<DiagramDataPoint>().SetValues(diag_type, X, currentDeformY);
             tempData.transform.parent = DataHolder.transform;
 
-            points.Add(new Vector3(tempPoint.x + X * 5, tempPoint.y, tempPoint.z));
+            points.Add(new Vector3(tempPoint.x + X * BeamNode.displayAmp, tempPoint.y, tempPoint.z));
         }
 
         //Decide triangles 

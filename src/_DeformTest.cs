@@ -62,9 +62,9 @@ public class _DeformTest : MonoBehaviour
             Z_deformPoints.Add(deformPoint_XZ);
 
 
-            // Scene coordinates are model coordinates times 5 (BeamNode.displayAmp), so each 0.01
-            // step in x moves 0.05 along the beam in the scene.
-            initialPoint += 5f *beamAxis * step;
+            // Scene coordinates are model coordinates times BeamNode.displayAmp, so each 0.01 step
+            // in x moves 0.05 along the beam in the scene.
+            initialPoint += BeamNode.displayAmp *beamAxis * step;
         }
 
         drawDeform(Y_deformPoints);
