@@ -67,8 +67,8 @@ public class ImportedResultsManager : MonoBehaviour
     public void Serialize() //deserialization
     {
         string projectPath = System.IO.Directory.GetCurrentDirectory();
-        string filePath = File.ReadAllText(projectPath + "/results.json");
-        results = JsonUtility.FromJson<ImportedResults>(filePath);
+        string json = File.ReadAllText(projectPath + "/results.json");
+        results = JsonUtility.FromJson<ImportedResults>(json);
         SD_plotted = BD_plotted = EL_plotted = ND_plotted = TD_plotted = false;
         BeamIDs = new List<int>();
         xDeformCoefs = new List<float[]>();
